@@ -45,9 +45,7 @@ namespace DllImageUtil
                 for (int j = 0; j < bmp.Height; j++)
                 {
                     Color color = fastBitmap.GetPixel(i, j);
-                    // Operator precedence divides only B by 3, so this value can exceed 255 and is
-                    // not the grey level stored above.
-                    float colorValue = color.R + color.G + color.B / 3;
+                    float colorValue = (color.R + color.G + color.B) / 3f;
                     // Contributions accumulate into one shared matrix, so the outcome depends on
                     // how much light lies nearby, not on visiting order.
                     addColor(bmp.Width, bmp.Height, ref bmpMatrix, colorValue, i, j, haloRate, distanceRate, neighbourRate);

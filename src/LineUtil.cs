@@ -126,11 +126,12 @@ namespace DllImageUtil
             float x = p1.posX - p2.posX;
             float y = p1.posY - p2.posY;
 
-            // A vertical segment would make the division below divide by zero. Nudging x by 0.001
-            // keeps rate finite.
+            // A vertical segment would make the division below divide by zero. Nudging x by -0.001
+            // keeps rate finite, and its sign keeps the generated X just above the line's own X in
+            // either direction, so truncation does not move the points one pixel left.
             if (x == 0)
             {
-                x = x + 0.001f;
+                x = x - 0.001f;
             }
             float rate = (float)y / x;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using DllImageLoad;
+using DllBasicStruct;
 
 namespace DllImageUtil
 {
@@ -61,7 +62,7 @@ namespace DllImageUtil
                 Line1 tmpV_Left = new Line1(frmPreLine.p1, frmLineNext.p1);
                 Line1 tmpV_Right = new Line1(frmPreLine.p2, frmLineNext.p2);
                 int tmpDistance = lineDistance;
-                TransformImage tmpTransformClass = new TransformImage(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
+                TransformNormalImgToWarpImg tmpTransformClass = new TransformNormalImgToWarpImg(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
                 Bitmap img =(Bitmap)tmpTransformClass.transformImg(bmp);
                 // The length difference is truncated to an int, so differences under one pixel
                 // become 0 and leave the width unchanged.

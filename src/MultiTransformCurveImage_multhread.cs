@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using DllImageLoad;
+using DllBasicStruct;
 using System.Collections;
 using System.Threading;
 
@@ -94,7 +95,7 @@ namespace DllImageUtil
             int maxheight = obj.height;
 
             Bitmap tmpBmp = obj.bmp;
-            TransformImage tmpTransformClass = new TransformImage(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
+            TransformNormalImgToWarpImg tmpTransformClass = new TransformNormalImgToWarpImg(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
             Bitmap img =(Bitmap)tmpTransformClass.transformImg(tmpBmp);
             // Hashtable supports only one writer at a time, and the workers finish concurrently,
             // so the adds are serialized.

@@ -41,8 +41,8 @@ namespace DllImageUtil
         //返回文件需要被割的次数。
         private static int getSplitCountByFileSize(string fileName)
         {
-            // One piece per full KB plus one, so any file under 1024 bytes gives 1. Example: 3000
-            // bytes gives 2 + 1 = 3.
+            // The length is in KB: one piece per full MB plus one, so any file under 1024 KB gives
+            // 1. Example: 3000 KB gives 2 + 1 = 3.
             int len = DllFile.DllFile.getFileLength(fileName);
             int slen = (len / 1024) + 1;
             return slen;

@@ -67,9 +67,8 @@ namespace DllImageUtil
                 for (int j = 0; j < objHeight; j++)
                 {
                     PointF desPoint = this.getPoint(i, j);
-                    // Skips source points outside the output size as well as points outside the
-                    // source image.
-                    if(desPoint.X < 0 || desPoint.Y < 0 || desPoint.X >= objWidth || desPoint.Y >=objHeight)
+                    // Skips points outside the source image.
+                    if(desPoint.X < 0 || desPoint.Y < 0)
                     {
                         continue;
                     }
