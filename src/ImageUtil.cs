@@ -2074,14 +2074,14 @@ namespace DllImageUtil
         {
             FastBitmap fb1 = new FastBitmap(img1);
             fb1.Lock();
-            int total = 0;
+            long total = 0;
             for (int i = 0; i < fb1.Width; i++)
             {
                 for (int j = 0; j < fb1.Height; j++)
                 {
                     Color c = fb1.GetPixel(i, j);
-                    // The total is an int. At 765 per pixel it overflows past about 2.8 million
-                    // pixels, which the sign check below routes to the sampling fallback.
+                    // The total is a long: at 765 per pixel an int would overflow past about
+                    // 2.8 million pixels.
                     total = total + c.R + c.G + c.B;
                 }
             }
@@ -2423,13 +2423,13 @@ namespace DllImageUtil
             {
                 tempy1 = 0;
             }
-            if (tempx2 > bmp.Width - 1)
+            if (tempx2 > bmp.Width)
             {
-                tempx2 = bmp.Width - 1;
+                tempx2 = bmp.Width;
             }
-            if (tempy2 > bmp.Height - 1)
+            if (tempy2 > bmp.Height)
             {
-                tempy2 = bmp.Height - 1;
+                tempy2 = bmp.Height;
             }
 
             Rectangle r = new Rectangle(tempx1, tempy1, tempx2 - tempx1, tempy2 - tempy1);
@@ -3645,7 +3645,7 @@ namespace DllImageUtil
 
         public static float getNormalizationRate(float averageWidth, float averageHeight)
         {
-            float maxValue = (averageWidth < averageHeight ? averageWidth : averageHeight);
+            float maxValue = (averageWidth > averageHeight ? averageWidth : averageHeight);
             return DllGetPara.Para.charStandardSize / maxValue;
 
         }

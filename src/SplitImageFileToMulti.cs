@@ -60,16 +60,16 @@ namespace DllImageUtil
             Bitmap obt1 = ImageUtil.copyImage(bmp, r1);
             result.Add(obt1);
 
-            Rectangle r2 = new Rectangle(stepw + 1, 0, stepw, (int)bmp.Height);
+            Rectangle r2 = new Rectangle(stepw, 0, stepw, (int)bmp.Height);
             Bitmap obt2 = ImageUtil.copyImage(bmp, r2);
             result.Add(obt2);
 
-            Rectangle r3 = new Rectangle(2 * stepw + 1, 0, stepw, (int)bmp.Height);
+            Rectangle r3 = new Rectangle(2 * stepw, 0, stepw, (int)bmp.Height);
             Bitmap obt3 = ImageUtil.copyImage(bmp, r3);
             result.Add(obt3);
 
 
-            Rectangle r4 = new Rectangle(3 * stepw + 1, 0, (int)(bmp.Width) - 3 * stepw, (int)bmp.Height);
+            Rectangle r4 = new Rectangle(3 * stepw, 0, (int)(bmp.Width) - 3 * stepw, (int)bmp.Height);
             Bitmap obt4 = ImageUtil.copyImage(bmp, r4);
             result.Add(obt4);
 

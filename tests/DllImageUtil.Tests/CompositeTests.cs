@@ -169,13 +169,4 @@ public class CompositeTests
         string png = Draw.File(plain);
         Assert.Equal(png, ImageUtil.transIndexPicFile(png));
     }
-
-    [Fact(Skip = "libgdiplus 6.1 clones a bitmap in its own pixel format, whatever format is asked for")]
-    public void PixelFormats_ClonesTakeTwentyFourBits()
-    {
-        Bitmap indexed = Draw.Load(Draw.File(Draw.Canvas(10, 10, Color.Black), ImageFormat.Gif));
-        Assert.Equal(PixelFormat.Format8bppIndexed, indexed.PixelFormat);
-        Assert.Equal(PixelFormat.Format24bppRgb, ImageUtil.transIndexPicFile(indexed).PixelFormat);
-        Assert.Equal(PixelFormat.Format24bppRgb, ImageUtil.transTo24Bit(Draw.Canvas(10, 10, Color.Red)).PixelFormat);
-    }
 }

@@ -96,13 +96,13 @@ public class GeometryTests
         Assert.True(Draw.Dark(tiles[6], 0, 0) && Draw.Dark(tiles[6], 9, 9));
         Assert.False(Draw.Dark(tiles[9], 5, 5));
 
-        // Bands after the first start one column past each quarter.
-        Bitmap columns = Draw.Fill(Draw.Canvas(40, 10, Color.White), Color.Black, 11, 0, 1, 10);
+        // The bands are the four quarters, edge to edge.
+        Bitmap columns = Draw.Fill(Draw.Fill(Draw.Canvas(40, 10, Color.White), Color.Black, 10, 0, 1, 10), Color.Black, 30, 0, 1, 10);
         List<Bitmap> bands = SplitImageFileToMulti.simplelySplitImage2Four(columns);
         Assert.Equal(4, bands.Count);
         Assert.Equal(10, bands[1].Width);
-        Assert.True(Draw.Dark(bands[1], 0, 5));
-        Assert.False(Draw.Dark(bands[0], 9, 5));
+        Assert.True(Draw.Dark(bands[1], 0, 5) && Draw.Dark(bands[3], 0, 5));
+        Assert.False(Draw.Dark(bands[0], 9, 5) || Draw.Dark(bands[3], 9, 5));
     }
 
     [Fact]

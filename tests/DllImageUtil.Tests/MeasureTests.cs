@@ -67,6 +67,10 @@ public class MeasureTests
         Draw.Rgb(255, 255, 255, ImageUtil.getBackColor(bmp));
         Draw.Rgb(255, 255, 255, ImageUtil.getBackColorOld(bmp));
 
+        // 3.5 million pixels, past where an int sum of R+G+B would wrap.
+        Bitmap page = Draw.Fill(Draw.Canvas(2000, 1750, Color.White), Color.Black, 0, 800, 2000, 175);
+        Draw.Rgb(255, 255, 255, ImageUtil.getBackColor(page));
+
         // A flat image has nothing above its mean, so the sampling fallback answers.
         Draw.Rgb(90, 120, 30, ImageUtil.getBackColor(Draw.Canvas(20, 20, Color.FromArgb(90, 120, 30))));
     }

@@ -183,19 +183,9 @@ public class ShapeTests
         Assert.True(black(sampled, 0, 1) && white(sampled, 0, 2));
 
         Assert.Equal(2f, ImageUtil.getNormalizationRate(18f));
-        Assert.Equal(DllGetPara.Para.charStandardSize / 12f, ImageUtil.getNormalizationRate(12f, 30f));
-    }
-
-    [Fact(Skip = "libgdiplus 6.1 draws a rectangle-to-rectangle DrawImage unscaled when one side keeps its length")]
-    public void Resizing_PartBitmapsStretchABandToTheFullSize()
-    {
-        // Rows 15..44 (the lower half of the black and the upper half of the white) stretched.
-        Bitmap bmp = Draw.Fill(Draw.Canvas(100, 60, Color.White), Color.Black, 0, 0, 100, 30);
-        Bitmap band = ImageUtil.getVerticalPartBitmap(bmp, 0.25f, 0.75f);
-        Assert.Equal(bmp.Size, band.Size);
-        Assert.True(black(band, 50, 10) && white(band, 50, 50));
-        Bitmap columns = ImageUtil.getHorizonPartBitmap(Draw.Fill(Draw.Canvas(100, 60, Color.White), Color.Black, 0, 0, 50, 60), 0.25f, 0.75f);
-        Assert.True(black(columns, 10, 30) && white(columns, 90, 30));
+        // The larger side is scaled to the standard size.
+        Assert.Equal(DllGetPara.Para.charStandardSize / 30f, ImageUtil.getNormalizationRate(12f, 30f));
+        Assert.Equal(DllGetPara.Para.charStandardSize / 30f, ImageUtil.getNormalizationRate(30f, 12f));
     }
 
     [Fact]
@@ -263,7 +253,7 @@ public class ShapeTests
 
         // The window is held inside the image.
         Bitmap shifted = ImageUtil.offsetBmp(bmp, 60, 3);
-        Assert.Equal(new Size(67, 124), shifted.Size);
+        Assert.Equal(new Size(68, 125), shifted.Size);
         Assert.True(white(shifted, 3, 0) && black(shifted, 4, 0));
         Assert.Equal(new Size(126, 125), ImageUtil.offsetBmp(bmp, -2, -3).Size);
 

@@ -112,24 +112,4 @@ public class SheetTests
         Assert.Equal(new Size(64, 64), blank.Size);
         Assert.Equal(0, blank.GetPixel(10, 10).A);
     }
-
-    [Fact(Skip = "cairo, under libgdiplus, draws nothing from an image taller than 32767 pixels")]
-    public void GlyphLayout_ReturnImageComesFromTheGlyphSheet()
-    {
-        // The 'return' glyph sits at (512, 45824, 64, 64) of the sheet.
-        string sheet = DllGetPara.GetPara.getTfOcrBaseDir() + DllConst.Const_FileName.returnImgFileName;
-        Bitmap big = new Bitmap(576, 45888);
-        for (int x = 512; x < 544; x++)
-        {
-            for (int y = 45824; y < 45888; y++)
-            {
-                big.SetPixel(x, y, Color.Black);
-            }
-        }
-        big.Save(sheet);
-        Bitmap glyph = (Bitmap)ImageUtil.getReturnImage(32, 32, null);
-        File.Delete(sheet);
-        Assert.Equal(new Size(32, 32), glyph.Size);
-        Assert.True(Draw.Dark(glyph, 2, 16) && !Draw.Dark(glyph, 29, 16));
-    }
 }
