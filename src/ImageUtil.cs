@@ -193,6 +193,8 @@ namespace DllImageUtil
             }
 
             bmp.Save(outputFileName, Info, pars);
+            bmp.Dispose();
+            fs.Close();
         }
 
         private static ImageCodecInfo GetTiffEncoderInfo(string mimeType)
@@ -753,9 +755,9 @@ namespace DllImageUtil
                 }
             }
         l4:
-            Rectangle r = new Rectangle(startX, startY, endX - startX, endY - startY);
-            // If no content pixel exists, r has a negative width here and the Bitmap constructor
-            // throws.
+            // The end column and row are the last ones with content, so they are counted in.
+            Rectangle r = new Rectangle(startX, startY, endX - startX + 1, endY - startY + 1);
+            // If no content pixel exists, r starts past the right edge and reading it throws.
             Bitmap newBmp = new Bitmap(r.Width, r.Height);
             FastBitmap newFb = new FastBitmap(newBmp);
             newFb.Lock();
@@ -850,7 +852,7 @@ namespace DllImageUtil
                 }
             }
         l4:
-            Rectangle r = new Rectangle(startX, startY, endX - startX, endY - startY);
+            Rectangle r = new Rectangle(startX, startY, endX - startX + 1, endY - startY + 1);
             Bitmap newBmp = new Bitmap(r.Width, r.Height);
             FastBitmap newFb = new FastBitmap(newBmp);
             newFb.Lock();
@@ -1302,6 +1304,10 @@ namespace DllImageUtil
             g.DrawImage(img3, new Point(smallWidth, 0));
             Image img4 = Image.FromFile(fnList[3]);
             g.DrawImage(img4, new Point(smallWidth, smallHeight));
+            img1.Dispose();
+            img2.Dispose();
+            img3.Dispose();
+            img4.Dispose();
             string fileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
             bmp.Save(fileName);
             return fileName;
@@ -1522,9 +1528,8 @@ namespace DllImageUtil
                     g = g < 0 ? 0 : g;
                     b = b > 255 ? 255 : b;
                     b = b < 0 ? 0 : b;
-                    // Results are written at (x-1, y-1), shifting the sharpened image up and left
-                    // by one pixel. The last two columns and rows of the output stay unset.
-                    db.SetPixel(x - 1, y - 1, Color.FromArgb(r, g, b));
+                    // The one-pixel border of the output stays unset.
+                    db.SetPixel(x, y, Color.FromArgb(r, g, b));
                 }
             }
             sb.Unlock();
@@ -1644,10 +1649,12 @@ namespace DllImageUtil
                             {
                                 for (int py = -2; py <= 2; py++)
                                 {
-                                    // A 5x5 black square is stamped around the chosen pixel. Edge
-                                    // points within two pixels of the border would write outside
-                                    // the bitmap.
-                                    fb1.SetPixel(i + px, j + py, Color.Black);
+                                    // A 5x5 black square is stamped around the chosen pixel, cut
+                                    // off at the border.
+                                    if (i + px >= 0 && j + py >= 0 && i + px < cannyEdgeImage.Width && j + py < cannyEdgeImage.Height)
+                                    {
+                                        fb1.SetPixel(i + px, j + py, Color.Black);
+                                    }
                                 }
                             }
                         }
@@ -2089,9 +2096,9 @@ namespace DllImageUtil
             // treated as background.
             total = total / fb1.Width / fb1.Height;//RGB亮度均值
 
-            int r = 0;
-            int g = 0;
-            int b = 0;
+            long r = 0;
+            long g = 0;
+            long b = 0;
             int pointCount = 0;
             for (int i = 0; i < fb1.Width; i++)
             {
@@ -2109,7 +2116,7 @@ namespace DllImageUtil
                 }
             }
             fb1.Unlock();
-            // The negative check catches int overflow in the sums and falls back to sampling.
+            // The sums are longs too, as an int would wrap past about 8.4 million bright pixels.
             if (r >= 0 && g >= 0 && b >= 0)
             {
                 if (pointCount > 0)
@@ -2117,7 +2124,7 @@ namespace DllImageUtil
                     r = r / pointCount;
                     g = g / pointCount;
                     b = b / pointCount;
-                    return Color.FromArgb(255, r, g, b);
+                    return Color.FromArgb(255, (int)r, (int)g, (int)b);
                 }
                 else
                 { return getBackColorOld(img1); }
@@ -2823,9 +2830,9 @@ namespace DllImageUtil
             catch (Exception ex)
             {
                 Console.WriteLine("ImgToBase64String 转换失败\nException:" + ex.Message);
-                // On failure the error text is returned in place of base64, so callers cannot tell
-                // failure from success by null.
-                return "ImgToBase64String 转换失败\nException:" + ex.Message;
+                // On failure the result is null, as for ImageToBase64, not text that passes for
+                // base64.
+                return null;
             }
         }
 
@@ -2845,7 +2852,7 @@ namespace DllImageUtil
             catch (Exception ex)
             {
                 Console.WriteLine("ImgToBase64String 转换失败\nException:" + ex.Message);
-                return "ImgToBase64String 转换失败\nException:" + ex.Message;
+                return null;
             }
         }
 
@@ -3028,6 +3035,8 @@ namespace DllImageUtil
             catch (System.Exception e)
             {
                 Console.WriteLine(e.Message + e.StackTrace);
+                // Callers go on to hand out the file's name, so a failed save is not hidden.
+                throw;
             }
         }
 
@@ -3042,7 +3051,7 @@ namespace DllImageUtil
             EncoderParameters myEncoderParameters = new EncoderParameters(1);
             myEncoder = System.Drawing.Imaging.Encoder.Quality;
             // Quality is meaningful from 0 to 100 for the JPEG encoder.
-            EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 120L);
+            EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 100L);
             myEncoderParameters.Param[0] = myEncoderParameter;
             string fileName = DllGetPara.Para.debugDir + System.Guid.NewGuid().ToString() + ".jpg";
             bmp1.Save(fileName, ici, myEncoderParameters);
@@ -3883,9 +3892,12 @@ namespace DllImageUtil
             try
             {
                 Console.WriteLine("读取文件:" + fileName + "----");
-                // The stream is closed right after FromStream, as done here.
+                // An image reads from its stream for as long as it lives, so the file is read into
+                // a memory stream that stays with the image, and the file itself is closed.
                 System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                img = System.Drawing.Image.FromStream(fs);
+                System.IO.MemoryStream ms = new System.IO.MemoryStream();
+                fs.CopyTo(ms);
+                img = System.Drawing.Image.FromStream(ms);
                 fs.Close();
             }
             catch (Exception ex)

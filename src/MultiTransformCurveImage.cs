@@ -39,7 +39,9 @@ namespace DllImageUtil
                 // Trims a quarter of the added width from each side, keeping half of the growth.
                 // Example: 113 from 100 gives x = (int)(3.25 + 0.5) = 3 and a final width of 107.
                 int x = (int)((newWidth - bmp.Width) / 4+0.5);
+                Bitmap resized = newBmp;
                 newBmp = ImageUtil.copyImage(newBmp, new Rectangle(x, 0, newBmp.Width - x * 2, newBmp.Height));
+                resized.Dispose();
             }
             return newBmp;
         }
@@ -67,7 +69,9 @@ namespace DllImageUtil
                 // The length difference is truncated to an int, so differences under one pixel
                 // become 0 and leave the width unchanged.
                 int newDistance = (int)(Math.Abs(frmPreLine.length - frmLineNext.length));
+                Bitmap warped = img;
                 img = adjustBmpWidthByHeightDValue(img, newDistance);
+                warped.Dispose();
 
                 bmpList.Add(img);
             }
@@ -92,7 +96,9 @@ namespace DllImageUtil
                 Point posLT = new Point(y, 0);
                 gr.DrawImage((Image)bmpList[i], posLT);
                 y += bmpList[i].Width;
+                bmpList[i].Dispose();
             }
+            gr.Dispose();
 
             return bmp;
         }

@@ -45,6 +45,8 @@ namespace DllImageUtil
         public Bitmap transformImg()
         {
             int maxheight = this.getMaxHeight();
+            // The table holds the strips of one call only.
+            littleObjBmpList.Clear();
             int count = 0;
             for (int i = 0; i < lineList.Count - 1; i++)
             {
@@ -97,6 +99,7 @@ namespace DllImageUtil
             Bitmap tmpBmp = obj.bmp;
             TransformNormalImgToWarpImg tmpTransformClass = new TransformNormalImgToWarpImg(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
             Bitmap img =(Bitmap)tmpTransformClass.transformImg(tmpBmp);
+            tmpBmp.Dispose();
             // Hashtable supports only one writer at a time, and the workers finish concurrently,
             // so the adds are serialized.
             lock (lockObj)
@@ -126,7 +129,9 @@ namespace DllImageUtil
                 Bitmap btm = (Bitmap)littleObjBmpList[i];
                 gr.DrawImage((Image)btm, posLT);
                 y += btm.Width;
+                btm.Dispose();
             }
+            gr.Dispose();
 
             return bmp;
         }

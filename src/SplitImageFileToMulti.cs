@@ -89,6 +89,7 @@ namespace DllImageUtil
             if (pieces == 1)
             {
                 result.Add(fileName);//切一次：说明文件较小，不需要切。
+                bmp.Dispose();
                 return result;
             }
 
@@ -114,7 +115,9 @@ namespace DllImageUtil
                 string tmpfilename = Guid.NewGuid().ToString() + ".jpg";
                 ImageUtil.saveJpg(dir + tmpfilename, (Bitmap)img, false);
                 result.Add(dir + tmpfilename);
+                img.Dispose();
             }
+            bmp.Dispose();
 
             return result;
         }

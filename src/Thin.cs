@@ -17,6 +17,8 @@ namespace DllImageUtil
             int widthbmp = bmpobj.Width;//原图片的宽度
             int heightbmp = bmpobj.Height;//原图片的高度
             Bitmap bt = new Bitmap(widthbmp, heightbmp); //定义一个与原图片完全相同大小的新图片
+            // The border pixels that the structure does not reach are left as background.
+            using (Graphics g = Graphics.FromImage(bt)) g.Clear(Color.White);
 
             if (nMode == 0)//用结构线元素({1,1,1})进行水平方向的腐蚀
             {
@@ -133,11 +135,9 @@ namespace DllImageUtil
                         {
                             for (piy = 0; piy < 5; piy++)
                             {
-                                // detectPoint[x + 2, y + 2] is 1 for black, meaning strictly below
-                                // the threshold, and [2,2] is the centre. A pixel equal to the
-                                // threshold is processed as a candidate above but counts as 0
-                                // here.
-                                detectPoint[pix, piy] = (bmpobj.GetPixel(i + pix - 2, j + piy - 2).R < dgGrayValue) ? 1 : 0;
+                                // detectPoint[x + 2, y + 2] is 1 for black, meaning at or below the
+                                // threshold as above, and [2,2] is the centre.
+                                detectPoint[pix, piy] = (bmpobj.GetPixel(i + pix - 2, j + piy - 2).R <= dgGrayValue) ? 1 : 0;
                             }
 
                         }
@@ -268,7 +268,7 @@ namespace DllImageUtil
                         {
                             for (piy = 0; piy < 5; piy++)
                             {
-                                detectPoint[pix, piy] = (bmpobj.GetPixel(i + pix - 2, j + piy - 2).R < dgGrayValue) ? 1 : 0;
+                                detectPoint[pix, piy] = (bmpobj.GetPixel(i + pix - 2, j + piy - 2).R <= dgGrayValue) ? 1 : 0;
                             }
 
                         }

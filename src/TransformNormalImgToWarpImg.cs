@@ -85,8 +85,9 @@ namespace DllImageUtil
             srcBtm.Unlock();
             tmpFastBtm.Unlock();
 
-            // Writes to a fixed path. Image.Save throws if the folder does not exist.
-            debugImg.Save("d:\\temp\\debugTransform.jpg");
+            // A copy of the source goes to the debug folder, which DllGetPara makes.
+            debugImg.Save(DllGetPara.Para.debugDir + "debugTransform.jpg");
+            debugImg.Dispose();
             return tmpBtm;
         }
 

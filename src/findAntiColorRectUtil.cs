@@ -37,7 +37,9 @@ namespace DllImageUtil
         public static List<float> getBlackPointRate(List<System.Drawing.Rectangle> rectList, string fileName)
         {
             // Rectangles must lie inside the image; GetPixel throws for any point outside it.
-            Bitmap image = new Bitmap(ImageUtil.FromFile(fileName));
+            System.Drawing.Image loaded = ImageUtil.FromFile(fileName);
+            Bitmap image = new Bitmap(loaded);
+            loaded.Dispose();
             List<float> blackRateList = new List<float>();
             for (int i = 0; i < rectList.Count; i++)
             {

@@ -83,7 +83,7 @@ public class FileTests
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, new ArraySegment<byte>(converted, 0, 2));
 
         Assert.Null(ImageUtil.ImageToBase64(sample(), "bmp"));
-        Assert.StartsWith("ImgToBase64String", ImageUtil.fileToBase64String(Path.GetTempPath() + Guid.NewGuid()));
+        Assert.Null(ImageUtil.fileToBase64String(Path.GetTempPath() + Guid.NewGuid()));
     }
 
     [Fact]

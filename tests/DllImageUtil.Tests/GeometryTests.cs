@@ -44,6 +44,12 @@ public class GeometryTests
             Assert.True(Draw.Dark(result, 150, 130));
             Assert.False(Draw.Dark(result, 40, 130) || Draw.Dark(result, 150, 90));
         }
+
+        // Run again on the same instance, the threaded form flattens the page as it is now.
+        MultiTransformCurveImage_multhread threaded = new MultiTransformCurveImage_multhread(bmp, lines, 100);
+        threaded.transformImg();
+        Draw.Fill(bmp, Color.Black, 60, 20, 10, 10);
+        Assert.True(Draw.Dark(threaded.transformImg(), 15, 25));
     }
 
     [Fact]
@@ -56,7 +62,11 @@ public class GeometryTests
             new Line1(new PointF(120, 180), new PointF(170, 180)),
             new Line1(new PointF(120, 130), new PointF(120, 180)),
             new Line1(new PointF(170, 130), new PointF(170, 180)), 50, 50);
+        // A copy of the source goes to the debug folder.
+        string debugCopy = DllGetPara.Para.debugDir + "debugTransform.jpg";
+        File.Delete(debugCopy);
         Bitmap result = (Bitmap)warp.transformImg(bmp);
+        Assert.Equal(bmp.Size, Draw.Load(debugCopy).Size);
         Assert.True(Draw.Dark(result, 20, 20) && Draw.Dark(result, 29, 29));
         Assert.False(Draw.Dark(result, 19, 25) || Draw.Dark(result, 30, 25) || Draw.Dark(result, 25, 10));
         Draw.Rgb(255, 255, 255, result.GetPixel(45, 45));

@@ -70,6 +70,11 @@ public class MeasureTests
         // 3.5 million pixels, past where an int sum of R+G+B would wrap.
         Bitmap page = Draw.Fill(Draw.Canvas(2000, 1750, Color.White), Color.Black, 0, 800, 2000, 175);
         Draw.Rgb(255, 255, 255, ImageUtil.getBackColor(page));
+        // 9 million bright pixels in two greys: their channel sums pass what an int holds, and
+        // the answer is their mean, not the brightest.
+        Bitmap large = Draw.Canvas(3200, 3200, Color.FromArgb(240, 240, 240));
+        Draw.Fill(Draw.Fill(large, Color.Black, 0, 0, 400, 3200), Color.White, 1800, 0, 1400, 3200);
+        Draw.Rgb(247, 247, 247, ImageUtil.getBackColor(large));
 
         // A flat image has nothing above its mean, so the sampling fallback answers.
         Draw.Rgb(90, 120, 30, ImageUtil.getBackColor(Draw.Canvas(20, 20, Color.FromArgb(90, 120, 30))));

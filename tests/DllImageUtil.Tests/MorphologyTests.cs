@@ -72,6 +72,8 @@ public class MorphologyTests
         Bitmap eroded = Thin.ErosionPic(run, 128, 0, null);
         Assert.False(black(eroded, 5, 5) || black(eroded, 14, 5));
         Assert.True(black(eroded, 6, 5) && black(eroded, 13, 5));
+        // The border columns, which the structure does not reach, are background.
+        Assert.False(black(eroded, 0, 5) || black(eroded, 19, 5));
 
         // A bar five pixels thick thins to a line one pixel thick.
         Bitmap bar = Draw.Fill(Draw.Canvas(40, 20, Color.White), Color.Black, 5, 7, 30, 5);

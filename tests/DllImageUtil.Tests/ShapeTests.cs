@@ -40,11 +40,12 @@ public class ShapeTests
     [Fact]
     public void Job15_ContentBoundsAndTrimming()
     {
-        // The first and last dark columns and rows: the width is end - start, not a count.
+        // The bounds run from the first to the last dark column and row: the width is
+        // end - start, while the trimmed images keep both ends.
         Rectangle inner = new Rectangle(10, 20, 29, 39);
         Assert.Equal(inner, ImageUtil.getNotTransparentRectangle(content()));
         Assert.Equal(inner, ImageUtil.getRectangle_whiteBack(content()));
-        Assert.Equal(new Size(29, 39), ImageUtil.clearEmptyArea(content()).Size);
+        Assert.Equal(new Size(30, 40), ImageUtil.clearEmptyArea(content()).Size);
         Bitmap part = ImageUtil.getNotEmptyPart_whiteBack(content());
         Assert.Equal(new Size(29, 39), part.Size);
         Assert.True(black(part, 0, 0) && black(part, 28, 38));
@@ -58,8 +59,8 @@ public class ShapeTests
         Bitmap glass = Draw.Fill(Draw.Canvas(100, 100, Color.Transparent), Color.White, 10, 20, 30, 40);
         Assert.Equal(inner, ImageUtil.getRectangle(glass));
         Bitmap trimmed = Draw.Load(ImageUtil.clearHumanEmptyArea(Draw.File(glass)));
-        Assert.Equal(new Size(29, 39), trimmed.Size);
-        Assert.True(white(trimmed, 0, 0));
+        Assert.Equal(new Size(30, 40), trimmed.Size);
+        Assert.True(white(trimmed, 0, 0) && white(trimmed, 29, 39));
     }
 
     [Fact]
@@ -72,14 +73,16 @@ public class ShapeTests
         Assert.Equal(new Rectangle(5, 5, 24, 24), ImageUtil.getNotTransparentRectangle(bmp));
         Assert.Equal(new Rectangle(20, 20, 9, 9), ImageUtil.getRectangle_whiteBack(bmp));
         Bitmap light = Draw.Fill(Draw.Canvas(50, 50, Color.White), Color.FromArgb(84, 84, 84), 5, 5, 10, 10);
-        Assert.Equal(new Size(9, 9), ImageUtil.clearEmptyArea(light).Size);
+        Assert.Equal(new Size(10, 10), ImageUtil.clearEmptyArea(light).Size);
+        // Content one pixel wide is kept whole.
+        Assert.Equal(new Size(1, 10), ImageUtil.clearEmptyArea(Draw.Fill(Draw.Canvas(20, 20, Color.White), Color.Black, 5, 3, 1, 10)).Size);
 
         // With nothing dark the rectangle comes back inverted, for the caller to check.
         Rectangle none = ImageUtil.getNotTransparentRectangle(Draw.Canvas(50, 50, Color.White));
         Assert.True(none.Width < 0 && none.Height < 0);
 
         // clearHumanEmptyArea can bring the longer side to 768.
-        Bitmap wide = Draw.Fill(Draw.Canvas(200, 100, Color.Transparent), Color.White, 0, 0, 101, 51);
+        Bitmap wide = Draw.Fill(Draw.Canvas(200, 100, Color.Transparent), Color.White, 0, 0, 100, 50);
         Assert.Equal(new Size(768, 384), Draw.Load(ImageUtil.clearHumanEmptyArea(Draw.File(wide), true)).Size);
     }
 

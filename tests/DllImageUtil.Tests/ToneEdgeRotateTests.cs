@@ -33,15 +33,16 @@ public class ToneEdgeRotateTests
     }
 
     [Fact]
-    public void Tone_SharpenKeepsFlatAreasAndShiftsUpLeft()
+    public void Tone_SharpenKeepsFlatAreasInPlace()
     {
-        // 9 * centre - 8 neighbours, written one pixel up and left.
+        // 9 * centre - 8 neighbours, written in place; the one-pixel border stays unset.
         Bitmap bmp = Draw.Fill(Draw.Canvas(10, 10, Color.FromArgb(100, 100, 100)), Color.Black, 5, 5, 1, 1);
         Bitmap sharp = ImageUtil.SharpenImage(bmp);
-        Draw.Rgb(100, 100, 100, sharp.GetPixel(0, 0));
-        Draw.Rgb(0, 0, 0, sharp.GetPixel(4, 4));
+        Draw.Rgb(100, 100, 100, sharp.GetPixel(1, 1));
+        Draw.Rgb(0, 0, 0, sharp.GetPixel(5, 5));
         Draw.Rgb(200, 200, 200, sharp.GetPixel(5, 4));
-        Assert.Equal(0, sharp.GetPixel(8, 8).A);
+        Draw.Rgb(100, 100, 100, sharp.GetPixel(8, 8));
+        Assert.Equal(0, sharp.GetPixel(9, 9).A);
     }
 
     /// <summary>
@@ -109,6 +110,8 @@ public class ToneEdgeRotateTests
                 Assert.True(Draw.Sum(edges.GetPixel(x, y)) == Draw.Sum(before.GetPixel(x, y)) || Draw.Sum(edges.GetPixel(x, y)) == 0);
             }
         }
+        // In a white image the border pixels are edge points too; their squares stay inside.
+        ImageUtil.randomRemoveSomePoint(Draw.Canvas(200, 200, Color.White));
     }
 
     /// <summary>
