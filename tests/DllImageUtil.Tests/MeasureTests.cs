@@ -67,11 +67,8 @@ public class MeasureTests
         Draw.Rgb(255, 255, 255, ImageUtil.getBackColor(bmp));
         Draw.Rgb(255, 255, 255, ImageUtil.getBackColorOld(bmp));
 
-        // 3.5 million pixels, past where an int sum of R+G+B would wrap.
-        Bitmap page = Draw.Fill(Draw.Canvas(2000, 1750, Color.White), Color.Black, 0, 800, 2000, 175);
-        Draw.Rgb(255, 255, 255, ImageUtil.getBackColor(page));
-        // 9 million bright pixels in two greys: their channel sums pass what an int holds, and
-        // the answer is their mean, not the brightest.
+        // 9 million bright pixels in two greys: the R+G+B total and the channel sums pass what an
+        // int holds, and the answer is their mean, not the brightest.
         Bitmap large = Draw.Canvas(3200, 3200, Color.FromArgb(240, 240, 240));
         Draw.Fill(Draw.Fill(large, Color.Black, 0, 0, 400, 3200), Color.White, 1800, 0, 1400, 3200);
         Draw.Rgb(247, 247, 247, ImageUtil.getBackColor(large));

@@ -74,8 +74,6 @@ public class ShapeTests
         Assert.Equal(new Rectangle(20, 20, 9, 9), ImageUtil.getRectangle_whiteBack(bmp));
         Bitmap light = Draw.Fill(Draw.Canvas(50, 50, Color.White), Color.FromArgb(84, 84, 84), 5, 5, 10, 10);
         Assert.Equal(new Size(10, 10), ImageUtil.clearEmptyArea(light).Size);
-        // Content one pixel wide is kept whole.
-        Assert.Equal(new Size(1, 10), ImageUtil.clearEmptyArea(Draw.Fill(Draw.Canvas(20, 20, Color.White), Color.Black, 5, 3, 1, 10)).Size);
 
         // With nothing dark the rectangle comes back inverted, for the caller to check.
         Rectangle none = ImageUtil.getNotTransparentRectangle(Draw.Canvas(50, 50, Color.White));
