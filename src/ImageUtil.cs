@@ -3746,11 +3746,9 @@ namespace DllImageUtil
             int height = img.Height;
             Bitmap newPng = new Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(newPng);
-            // The variable names are crossed: the rectangle named rectDes is the source area and
-            // rectSource is the destination, so the whole image is drawn scaled into the new size.
-            Rectangle rectDes = new Rectangle(0, 0, width, height);
-            Rectangle rectSource = new Rectangle(0, 0, newWidth, newHeight);
-            g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+            Rectangle rectSource = new Rectangle(0, 0, width, height);
+            Rectangle rectDes = new Rectangle(0, 0, newWidth, newHeight);
+            g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
             saveJpg(normalizationFileName, newPng);
             img.Dispose();
             return normalizationFileName;
@@ -3763,9 +3761,9 @@ namespace DllImageUtil
             int height = img.Height;
             Bitmap newPng = new Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(newPng);
-            Rectangle rectDes = new Rectangle(0, 0, width, height);
-            Rectangle rectSource = new Rectangle(0, 0, newWidth, newHeight);
-            g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+            Rectangle rectSource = new Rectangle(0, 0, width, height);
+            Rectangle rectDes = new Rectangle(0, 0, newWidth, newHeight);
+            g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
             newPng.Save(normalizationFileName, ImageFormat.Png);
             img.Dispose();
             return normalizationFileName;
@@ -3779,9 +3777,9 @@ namespace DllImageUtil
             int newHeight = (int)(height * rate);
             Bitmap newPng = new Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(newPng);
-            Rectangle rectDes = new Rectangle(0, 0, width, height);
-            Rectangle rectSource = new Rectangle(0, 0, newWidth, newHeight);
-            g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+            Rectangle rectSource = new Rectangle(0, 0, width, height);
+            Rectangle rectDes = new Rectangle(0, 0, newWidth, newHeight);
+            g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
             return newPng;
         }
 
@@ -3800,9 +3798,9 @@ namespace DllImageUtil
             int newHeight = (int)(height * rate);
             Bitmap newPng = new Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(newPng);
-            Rectangle rectDes = new Rectangle(0, 0, width, height);
-            Rectangle rectSource = new Rectangle(0, 0, newWidth, newHeight);
-            g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+            Rectangle rectSource = new Rectangle(0, 0, width, height);
+            Rectangle rectDes = new Rectangle(0, 0, newWidth, newHeight);
+            g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
             savePng(normalizationFileName, newPng);
             img.Dispose();
             g.Dispose();
@@ -3829,9 +3827,9 @@ namespace DllImageUtil
                 using (newPng)
                 {
                     g = Graphics.FromImage(newPng);
-                    Rectangle rectDes = new Rectangle(0, 0, img.Width, img.Height);
-                    Rectangle rectSource = new Rectangle(0, 0, newWidth, newHeight);
-                    g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+                    Rectangle rectSource = new Rectangle(0, 0, img.Width, img.Height);
+                    Rectangle rectDes = new Rectangle(0, 0, newWidth, newHeight);
+                    g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
                     savePng(normalizationFileName, newPng);
                     g.Dispose();
                 }
@@ -3874,9 +3872,9 @@ namespace DllImageUtil
                 int newHeightInt = toInt(newHeight);
                 Bitmap newPng = new Bitmap(newWidthInt, newHeightInt);
                 g = Graphics.FromImage(newPng);
-                Rectangle rectDes = new Rectangle(0, 0, width, height);
-                Rectangle rectSource = new Rectangle(0, 0, newWidthInt, newHeightInt);
-                g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+                Rectangle rectSource = new Rectangle(0, 0, width, height);
+                Rectangle rectDes = new Rectangle(0, 0, newWidthInt, newHeightInt);
+                g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
                 return newPng;
             }
 
@@ -3928,9 +3926,9 @@ namespace DllImageUtil
                 int newHeightInt = toInt(newHeight);
                 Bitmap newPng = new Bitmap(newWidthInt, newHeightInt);
                 g = Graphics.FromImage(newPng);
-                Rectangle rectDes = new Rectangle(0, 0, width, height);
-                Rectangle rectSource = new Rectangle(0, 0, newWidthInt, newHeightInt);
-                g.DrawImage(img, rectSource, rectDes, GraphicsUnit.Pixel);
+                Rectangle rectSource = new Rectangle(0, 0, width, height);
+                Rectangle rectDes = new Rectangle(0, 0, newWidthInt, newHeightInt);
+                g.DrawImage(img, rectDes, rectSource, GraphicsUnit.Pixel);
 
                 if (onlyGetHalfSizeImg)
                 {
@@ -4255,11 +4253,9 @@ namespace DllImageUtil
                 // Format32bppRgb has no alpha, so transparency in the source is lost in the copy.
                 Bitmap bmpDest = new Bitmap(width, height, PixelFormat.Format32bppRgb);
                 Graphics g = Graphics.FromImage(bmpDest);
-                Rectangle rectDes = new Rectangle(po.X, po.Y, width, height);
-                Rectangle rectSource = new Rectangle(0, 0, width, height);
-                // As in the resize methods, the names are crossed: rectDes is the source area and
-                // rectSource is the target at the origin.
-                g.DrawImage(SrcImage, rectSource, rectDes, GraphicsUnit.Pixel);
+                Rectangle rectSource = new Rectangle(po.X, po.Y, width, height);
+                Rectangle rectDes = new Rectangle(0, 0, width, height);
+                g.DrawImage(SrcImage, rectDes, rectSource, GraphicsUnit.Pixel);
                 g.Dispose();
 
                 return bmpDest;
@@ -4284,9 +4280,9 @@ namespace DllImageUtil
                 bmpDest = new Bitmap(width, height, PixelFormat.Format32bppRgb);
                 g = Graphics.FromImage(bmpDest);
             }
-            Rectangle rectDes = new Rectangle(po.X, po.Y, width, height);
-            Rectangle rectSource = new Rectangle(0, 0, width, height);
-            g.DrawImage(SrcImage, rectSource, rectDes, GraphicsUnit.Pixel);
+            Rectangle rectSource = new Rectangle(po.X, po.Y, width, height);
+            Rectangle rectDes = new Rectangle(0, 0, width, height);
+            g.DrawImage(SrcImage, rectDes, rectSource, GraphicsUnit.Pixel);
 
             return bmpDest;
         }
