@@ -27,12 +27,12 @@ namespace DllImageUtil
              // ratio = w / sqrt(w² + 7d²), floored at 0.3, so a strip grows at most about 3.33
              // times. Example: w = 100 and d = 20 give sqrt(12800) ≈ 113.1, a ratio of 0.884, and
              // a new width of 113.
-             float radio = (float)bmp.Width /(float)Math.Sqrt(bmp.Width*bmp.Width+dValue*dValue*7);
-             if (radio < 0.3)
+             float ratio = (float)bmp.Width /(float)Math.Sqrt(bmp.Width*bmp.Width+dValue*dValue*7);
+             if (ratio < 0.3)
              {
-                 radio = 0.3f;
+                 ratio = 0.3f;
              }
-             float newWidth = (float)bmp.Width / radio;
+             float newWidth = bmp.Width / ratio;
             Bitmap newBmp = ImageUtil.changeImageSize(bmp, (int)newWidth, bmp.Height);
             if (newWidth > bmp.Width)
             {
@@ -63,8 +63,7 @@ namespace DllImageUtil
                 Line1 frmLineNext = lineList[i + 1];
                 Line1 tmpV_Left = new Line1(frmPreLine.p1, frmLineNext.p1);
                 Line1 tmpV_Right = new Line1(frmPreLine.p2, frmLineNext.p2);
-                int tmpDistance = lineDistance;
-                TransformNormalImgToWarpImg tmpTransformClass = new TransformNormalImgToWarpImg(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, tmpDistance, maxheight);
+                TransformNormalImgToWarpImg tmpTransformClass = new TransformNormalImgToWarpImg(tmpV_Left, tmpV_Right, frmPreLine, frmLineNext, lineDistance, maxheight);
                 Bitmap img =(Bitmap)tmpTransformClass.transformImg(bmp);
                 // The length difference is truncated to an int, so differences under one pixel
                 // become 0 and leave the width unchanged.
@@ -81,21 +80,20 @@ namespace DllImageUtil
         }
 
         /// <summary>
-        /// Places the strips left to right in list order. y is the running horizontal offset.
+        /// Places the strips left to right in list order. x is the running horizontal offset.
         /// Strips taller than lheight are clipped.
         /// </summary>
         private Bitmap genBmp(List<Bitmap> bmpList,int lheight)
         {
             int x = 0;
-            int y = 0;
             int width = this.getTotalWidth(bmpList);
             Bitmap bmp = new Bitmap(width, lheight);
             Graphics gr = Graphics.FromImage(bmp);
             for (int i = 0; i < bmpList.Count; i++)
             {
-                Point posLT = new Point(y, 0);
-                gr.DrawImage((Image)bmpList[i], posLT);
-                y += bmpList[i].Width;
+                Point posLT = new Point(x, 0);
+                gr.DrawImage(bmpList[i], posLT);
+                x += bmpList[i].Width;
                 bmpList[i].Dispose();
             }
             gr.Dispose();

@@ -55,7 +55,6 @@ namespace DllImageUtil
                 Line1 frmLineNext = lineList[i + 1];
                 Line1 tmpV_Left = new Line1(frmPreLine.p1, frmLineNext.p1);
                 Line1 tmpV_Right = new Line1(frmPreLine.p2, frmLineNext.p2);
-                int tmpDistance = lineDistance;
                 paraObject obj = new paraObject();
                 obj.width = lineDistance;
                 obj.height = maxheight;
@@ -111,24 +110,23 @@ namespace DllImageUtil
         }
 
         /// <summary>
-        /// Draws the strips side by side for keys 0..n-1. y serves as the running horizontal
+        /// Draws the strips side by side for keys 0..n-1. x serves as the running horizontal
         /// offset. The output height is the tallest line span from getMaxHeight, and strips taller
         /// than that are clipped.
         /// </summary>
         private Bitmap genBmp(Hashtable bmpList,int lheight)
         {
             int x = 0;
-            int y = 0;
             int width = this.getTotalWidth(bmpList);
             Bitmap bmp = new Bitmap(width, lheight);
             Graphics gr = Graphics.FromImage(bmp);
             object[] bmpKeyindex = new object[littleObjBmpList.Count];
             for (int i = 0; i < bmpKeyindex.Length; i++)
             {
-                Point posLT = new Point(y, 0);
+                Point posLT = new Point(x, 0);
                 Bitmap btm = (Bitmap)littleObjBmpList[i];
-                gr.DrawImage((Image)btm, posLT);
-                y += btm.Width;
+                gr.DrawImage(btm, posLT);
+                x += btm.Width;
                 btm.Dispose();
             }
             gr.Dispose();
