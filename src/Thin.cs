@@ -13,7 +13,7 @@ namespace DllImageUtil
         //图像腐蚀 nMode为0时对水平方向进行腐蚀 nMode为1时对垂直方向进行腐蚀 nMode为2时用自定义结构元素进行腐蚀
         public static Bitmap ErosionPic(Bitmap bmpobj, int dgGrayValue, int nMode, bool[,] structure)
         {
-            int i, pix, piy; //centerX,piy的作用是利用结构元素腐蚀时的循环变量
+            int pix, piy; //pix,piy的作用是利用结构元素腐蚀时的循环变量
             int widthbmp = bmpobj.Width;//原图片的宽度
             int heightbmp = bmpobj.Height;//原图片的高度
             Bitmap bt = new Bitmap(widthbmp, heightbmp); //定义一个与原图片完全相同大小的新图片
@@ -125,7 +125,7 @@ namespace DllImageUtil
                         // threshold is not treated as background here.
                         if (bmpobj.GetPixel(i, j).R > dgGrayValue)//若灰度大于指定阈值，将该点置白，同时该点可保持不变
                         {
-                            if (bmpobj.GetPixel(i, j).R < (byte)255)
+                            if (bmpobj.GetPixel(i, j).R < 255)
                                 bmpobj.SetPixel(i, j, Color.White);
                             continue;
                         }
@@ -207,7 +207,7 @@ namespace DllImageUtil
                         // neighbours already removed. The result depends on the scan order.
                         if (b1 && b2 && b3 && b4)//检测3*3矩阵是否都满足细化条件。同时满足则将该点设为0,并且将此轮循环迭代结束条件置为假
                         {
-                            bmpobj.SetPixel(i, j, Color.White); ;
+                            bmpobj.SetPixel(i, j, Color.White);
                             bDone = false;
                         }
                         else//检测3*3矩阵是否不满足细化条件。同时不满足则将该点设为1
@@ -237,7 +237,6 @@ namespace DllImageUtil
             // pixels are still being removed. It modifies bmpobj in place.
             int widthbmp = bmpobj.Width;//原图片的宽度
             int heightbmp = bmpobj.Height;//原图片的高度
-            bool bDone = false;//定义图像细化终止的条件变量
             int i, j, pix, piy;
             int nCount;
             bool b1, b2, b3, b4;
@@ -245,7 +244,6 @@ namespace DllImageUtil
 
             for (int k = 0; k < times; k++)
             {
-                bDone = false;
                 ////从第二行开始遍历图像 行
                 for (j = 2; j < heightbmp - 2; j++)
                 {
@@ -258,7 +256,7 @@ namespace DllImageUtil
                         b4 = false;
                         if (bmpobj.GetPixel(i, j).R > dgGrayValue)//若灰度大于指定阈值，将该点置白，同时该点可保持不变
                         {
-                            if (bmpobj.GetPixel(i, j).R < (byte)255)
+                            if (bmpobj.GetPixel(i, j).R < 255)
                                 bmpobj.SetPixel(i, j, Color.White);
                             continue;
                         }
@@ -334,10 +332,7 @@ namespace DllImageUtil
                         }
                         if (b1 && b2 && b3 && b4)//检测3*3矩阵是否都满足细化条件。同时满足则将该点设为0
                         {
-                            bmpobj.SetPixel(i, j, Color.White); ;
-                            // The number of passes is fixed by `times`, so this flag does not stop
-                            // the loop.
-                            bDone = true;
+                            bmpobj.SetPixel(i, j, Color.White);
                         }
                         else//检测3*3矩阵是否不满足细化条件。同时不满足则将该点设为1
                         {
