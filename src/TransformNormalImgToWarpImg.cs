@@ -27,8 +27,6 @@ namespace DllImageUtil
         private double lengthRate_v1 ;
         private double lengthRate_v2 ;
 
-        private float heightRate = 1.2f;
-
 
         public TransformNormalImgToWarpImg(Line1 h_up, Line1 h_down, Line1 v_Left, Line1 v_Right, int objWidth, int objHeight)
         {
@@ -106,11 +104,6 @@ namespace DllImageUtil
             Line1 templ2 = new Line1(pointInLine3, pointInLine4);
 
             PointF result = this.getCrossPoint(templ1, templ2);
-            if (result.X < -1000 || result.Y < -1000)
-            {
-
-                return result;
-            }
             return result;
         }
 
@@ -120,8 +113,8 @@ namespace DllImageUtil
             double yRate = h_up.yRate * x * lengthRate_h1;
             // Positions are truncated to whole pixels before the intersection, so neighbouring x
             // values can map to the same point.
-            float xPos = (float)((int)(h_up.p1.X + xRate));
-            float yPos = (float)((int)(h_up.p1.Y + yRate));
+            float xPos = (int)(h_up.p1.X + xRate);
+            float yPos = (int)(h_up.p1.Y + yRate);
 
             return new PointF(xPos,yPos);
 
@@ -131,8 +124,8 @@ namespace DllImageUtil
         {
             double xRate = h_down.xRate * x * lengthRate_h2;
             double yRate = h_down.yRate * x * lengthRate_h2;
-            float xPos = (float)((int)(h_down.p1.X + xRate));
-            float yPos = (float)((int)(h_down.p1.Y + yRate));
+            float xPos = (int)(h_down.p1.X + xRate);
+            float yPos = (int)(h_down.p1.Y + yRate);
             return new PointF(xPos, yPos);
         }
 
@@ -169,7 +162,7 @@ namespace DllImageUtil
 
             POS r = QtMath.GetIntersection(p1, p2, p3, p4);
 
-            return (PointF)(r.toPoint());
+            return r.toPoint();
         }
     }
 }
