@@ -231,8 +231,8 @@ namespace DllImageUtil
             if (jc)
             {
             }
-            // Only the overlapping area of the two images is compared, but line 225 divides by the
-            // size of map1. A smaller map2 therefore counts its missing area as similar.
+            // Only the overlapping area of the two images is compared, but the ratio below divides
+            // by the size of map1. A smaller map2 therefore counts its missing area as similar.
             int width2 = map1.Width < map2.Width ? map1.Width : map2.Width;
             int height2 = map1.Height < map2.Height ? map1.Height : map2.Height;
             // The loops skip the one-pixel border because the neighbourhood search reads x-1..x+1
@@ -283,7 +283,7 @@ namespace DllImageUtil
                 {
                     Color cnb = fb2.GetPixel(i, j);
                     float f = System.Math.Abs(c.R - cnb.R) + System.Math.Abs(c.G - cnb.G) + System.Math.Abs(c.B - cnb.B);
-                    f = f / (float)3;
+                    f = f / 3;
                     if (cc > f)
                         cc = f;
                 }
@@ -362,7 +362,7 @@ namespace DllImageUtil
             // Loading is delegated to DllImageLoad.ImageUtil.FromFile. Every file-based method in
             // this class goes through it, except those that call Image.FromFile or open a
             // FileStream directly.
-            Image img = (Image)DllImageLoad.ImageUtil.FromFile(path);
+            Image img = DllImageLoad.ImageUtil.FromFile(path);
             return img;
         }
 
@@ -382,7 +382,7 @@ namespace DllImageUtil
             {
                 // Output names are a fresh GUID in the debug directory, so concurrent calls never
                 // overwrite each other's files.
-                newfilename = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + @".pgm";
+                newfilename = DllGetPara.Para.debugDir + System.Guid.NewGuid() + @".pgm";
                 pgm.Save(newfilename);
                 Console.WriteLine("begin write pgm file ok ");
 
@@ -418,7 +418,7 @@ namespace DllImageUtil
             }
             fb.Unlock();
             newFb.Unlock();
-            string newName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
+            string newName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
             newImg.Save(newName);
             return newName;
         }
@@ -492,7 +492,7 @@ namespace DllImageUtil
             }
             endX = 0;
         l2:
-            int startY = 0; ;
+            int startY = 0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 for (int i = 0; i < bmp.Width; i++)
@@ -574,7 +574,7 @@ namespace DllImageUtil
                 }
             }
         l2:
-            int startY = 0; ;
+            int startY = 0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 for (int i = 0; i < bmp.Width; i++)
@@ -644,7 +644,7 @@ namespace DllImageUtil
                 }
             }
         l2:
-            int startY = 0; ;
+            int startY = 0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 for (int i = 0; i < bmp.Width; i++)
@@ -727,7 +727,7 @@ namespace DllImageUtil
                 }
             }
         l2:
-            int startY = 0; ;
+            int startY = 0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 for (int i = 0; i < bmp.Width; i++)
@@ -824,7 +824,7 @@ namespace DllImageUtil
                 }
             }
         l2:
-            int startY = 0; ;
+            int startY = 0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 for (int i = 0; i < bmp.Width; i++)
@@ -892,7 +892,7 @@ namespace DllImageUtil
                 }
                 newBmp = changeImageSize(newBmp, w1, h1);
             }
-            string newName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
+            string newName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
             savePng(newName, newBmp);
             return newName;
         }
@@ -947,7 +947,7 @@ namespace DllImageUtil
             if (!isEvenNumber(newHeight))
             { newHeight++; }
             Bitmap newBitmap = changeImageSize((Bitmap)img, newWidth, newHeight);
-            string newFileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
+            string newFileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
             newBitmap.Save(newFileName);
             return newFileName;
         }
@@ -998,7 +998,7 @@ namespace DllImageUtil
             fb_main.Unlock();
             fb_mask.Unlock();
             fb_t.Unlock();
-            string tmpFileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
+            string tmpFileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
             // PNG is used so the computed alpha channel is kept in the file.
             savePng(tmpFileName, tImg);
             return tmpFileName;
@@ -1187,7 +1187,7 @@ namespace DllImageUtil
             // Cloning to Format24bppRgb drops alpha and expands indexed palettes, so later
             // per-pixel code sees plain RGB.
             Bitmap newImg = b1.Clone(new Rectangle(0, 0, b1.Width, b1.Height), PixelFormat.Format24bppRgb);
-            string newFileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
+            string newFileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
             savePng(newFileName, newImg);
             return newFileName;
         }
@@ -1221,7 +1221,7 @@ namespace DllImageUtil
             // encoder.
             Bitmap newImg2 = (Bitmap)newImg.Clone();
 
-            string newFileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
+            string newFileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".png";
             savePng(newFileName, newImg2);
             return newFileName;
         }
@@ -1233,7 +1233,7 @@ namespace DllImageUtil
         /// <returns></returns>
         public static string transTo32BitJpg(string fileName)
         {
-            string newFileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
+            string newFileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
             Bitmap b1 = (Bitmap)FromFile(fileName);
             // The 32-bit ARGB clone is passed to the JPEG writer, which stores no alpha channel.
             Bitmap newImg = b1.Clone(new Rectangle(0, 0, b1.Width, b1.Height), PixelFormat.Format32bppArgb);
@@ -1308,7 +1308,7 @@ namespace DllImageUtil
             img2.Dispose();
             img3.Dispose();
             img4.Dispose();
-            string fileName = @DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
+            string fileName = DllGetPara.Para.debugDir + System.Guid.NewGuid() + ".jpg";
             bmp.Save(fileName);
             return fileName;
         }
@@ -1336,7 +1336,7 @@ namespace DllImageUtil
                     int tempWidth = (int)(bmp.Width * rate);
                     int tempHeight = (int)(bmp.Height * rate);
                     System.Console.WriteLine("newWidth:" + tempWidth + " newHeight:" + tempHeight);
-                    bmp = (Bitmap)changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
+                    bmp = changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
                 }
                 else
                 {
@@ -1345,7 +1345,7 @@ namespace DllImageUtil
                     int tempHeight = (int)(bmp.Height * rate);
                     System.Console.WriteLine("newWidth:" + tempWidth + " newHeight:" + tempHeight);
 
-                    bmp = (Bitmap)changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
+                    bmp = changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
                 }
             }
             // Images smaller than maxSize on both sides are enlarged so the longer side reaches
@@ -1359,14 +1359,14 @@ namespace DllImageUtil
                     float rate = (float)maxSize / (float)bmp.Height;
                     int tempWidth = (int)(bmp.Width * rate);
                     int tempHeight = (int)(bmp.Height * rate);
-                    bmp = (Bitmap)changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
+                    bmp = changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
                 }
                 else
                 {
                     float rate = (float)maxSize / (float)bmp.Width;
                     int tempWidth = (int)(bmp.Width * rate);
                     int tempHeight = (int)(bmp.Height * rate);
-                    bmp = (Bitmap)changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
+                    bmp = changeImageSize(bmp, tempWidth, tempHeight);//已经判断过了
                 }
             }
 
@@ -1790,9 +1790,9 @@ namespace DllImageUtil
             }
             else
             {
-                int newHeiht = charSize;
+                int newHeight = charSize;
                 float factor = ((float)bmp.Width / (float)bmp.Height) * charSize;
-                bmp = ImageUtil.changeImageSize(bmp, (int)factor, newHeiht);
+                bmp = ImageUtil.changeImageSize(bmp, (int)factor, newHeight);
             }
             return bmp;
         }
@@ -3347,7 +3347,7 @@ namespace DllImageUtil
             for (int i = 0; i < arrangedList.Count; i++)
             {
 
-                List<Rectangle> rowList = (List<Rectangle>)arrangedList[i];
+                List<Rectangle> rowList = arrangedList[i];
                 for (int j = 0; j < rowList.Count; j++)
                 {
                     Rectangle r = rowList[j];
@@ -4177,12 +4177,12 @@ namespace DllImageUtil
             Rectangle notEmptyRange = findNotEmptRange(map, rect, 561);
             Bitmap newMap = copyImage(map, notEmptyRange);
 
-            ImageAttributes guideImg = new ImageAttributes();
-            guideImg.SetWrapMode(WrapMode.Clamp);
+            ImageAttributes imageAttributes = new ImageAttributes();
+            imageAttributes.SetWrapMode(WrapMode.Clamp);
             // The content box is stretched to fill rect, so the content grows to the full
             // rectangle.
             g.DrawImage(newMap, rect,
-    0, 0, newMap.Width, newMap.Height, GraphicsUnit.Pixel, guideImg);
+    0, 0, newMap.Width, newMap.Height, GraphicsUnit.Pixel, imageAttributes);
         }
 
         public static void transNotWhitePointToBlack(ref Bitmap bmp)

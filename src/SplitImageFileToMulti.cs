@@ -19,8 +19,8 @@ namespace DllImageUtil
           static public List<Bitmap> simplelySplitImage2Sixteen(Bitmap bmp)
         {
             List<Bitmap> result = new List<Bitmap>();
-            int stepw = (int)bmp.Width / 4;
-            int steph = (int)bmp.Height / 4;
+            int stepw = bmp.Width / 4;
+            int steph = bmp.Height / 4;
             int w = 0, h = 0;
             for (int i = 0; i <= 3; i++)
             {
@@ -53,23 +53,23 @@ namespace DllImageUtil
         /// </summary>
         static public List<Bitmap> simplelySplitImage2Four(Bitmap bmp)
         {
-            int stepw = (int)bmp.Width / 4;
+            int stepw = bmp.Width / 4;
             List<Bitmap> result = new List<Bitmap>();
 
-            Rectangle r1 = new Rectangle(0, 0, stepw, (int)bmp.Height);
+            Rectangle r1 = new Rectangle(0, 0, stepw, bmp.Height);
             Bitmap obt1 = ImageUtil.copyImage(bmp, r1);
             result.Add(obt1);
 
-            Rectangle r2 = new Rectangle(stepw, 0, stepw, (int)bmp.Height);
+            Rectangle r2 = new Rectangle(stepw, 0, stepw, bmp.Height);
             Bitmap obt2 = ImageUtil.copyImage(bmp, r2);
             result.Add(obt2);
 
-            Rectangle r3 = new Rectangle(2 * stepw, 0, stepw, (int)bmp.Height);
+            Rectangle r3 = new Rectangle(2 * stepw, 0, stepw, bmp.Height);
             Bitmap obt3 = ImageUtil.copyImage(bmp, r3);
             result.Add(obt3);
 
 
-            Rectangle r4 = new Rectangle(3 * stepw, 0, (int)(bmp.Width) - 3 * stepw, (int)bmp.Height);
+            Rectangle r4 = new Rectangle(3 * stepw, 0, bmp.Width - 3 * stepw, bmp.Height);
             Bitmap obt4 = ImageUtil.copyImage(bmp, r4);
             result.Add(obt4);
 
