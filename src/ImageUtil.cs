@@ -3661,7 +3661,7 @@ namespace DllImageUtil
 
         public static float getNormalizationRate(float averageSize)
         {
-            return 36 / averageSize;
+            return DllGetPara.Para.charStandardSize / averageSize;
         }
 
         public static Bitmap changeImgSize(Bitmap img, float rate)
