@@ -37,7 +37,3 @@ namespace Rect
         }
     }
 }
-
-namespace DllRectCollectionUtil
-{
-}

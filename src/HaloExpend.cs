@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices.WindowsRuntime;
 using DllGetPara;
-using DllPgmUtil;
-using DllRectCollectionUtil;
 using DllFastBitmap;
 
 namespace DllImageUtil

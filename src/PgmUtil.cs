@@ -54,7 +54,3 @@ namespace PgmUtil
         }
     }
 }
-
-namespace DllPgmUtil
-{
-}
